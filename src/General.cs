@@ -24,6 +24,8 @@ public class General : MonoBehaviour
 
 
 
+	public GameObject noInternetPanel;
+
 	[HeaderAttribute("Banner GG vs FB:")]
 	public string _banner_pos = "bottom";
 
@@ -378,6 +380,10 @@ public class General : MonoBehaviour
 
 	public void CheckInternet()
 	{
+		if (Application.internetReachability == NetworkReachability.NotReachable)
+		{
+			noInternetPanel.SetActive(true);
+		}
 	}
 
     void OnDestroy()
@@ -499,7 +505,11 @@ public class General : MonoBehaviour
 	//--Function---
 	public void CloseBanner()
 	{
-
+		if (bannerView != null)
+		{
+			DestroyBannerGG();
+			bannerView = null;
+		}
 	}
 
 	public static int GetIndexGM()
