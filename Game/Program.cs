@@ -27,6 +27,7 @@ static class Program
 		Host.VirtualTime = Environment.GetEnvironmentVariable("QUIZ_VIRTUAL_TIME") == "1";
 		Scenes.Register();
 		Host.LoadScene("Menu");
+		Host.Frame(1f / Application.targetFrameRate);
 
 		var commands = new BlockingCollection<string>();
 		new Thread(() =>

@@ -99,6 +99,20 @@ static class Scenes
 	static void Menu()
 	{
 		Common();
+		// General and AECanvas first: the other scripts read what they set up.
+		var general = Obj("General");
+		general.AddComponent<CanvasRenderer>();
+		var generalScript = general.AddComponent<General>();
+		generalScript._banner_height = 50;
+		generalScript.banner = UIButton("banner", general).gameObject;
+		UIButton("CloseButton", generalScript.banner);
+		generalScript.noInternetPanel = Obj("NoInternetPanel", general, false);
+		UIText("NoInternetText", generalScript.noInternetPanel, "Không có kết nối mạng. Vui lòng kiểm tra lại.");
+		var noInternetButton = UIButton("NoInternetButton", generalScript.noInternetPanel).gameObject.AddComponent<NoInternetPopupConfirmButtonController>();
+		noInternetButton.noInternetPanel = generalScript.noInternetPanel;
+		noInternetButton.GetComponent<Button>().onClick.AddPersistentListener(noInternetButton, "ClosePopup");
+
+		Obj("AECanvas").AddComponent<AECanvas>();
 		Obj("BackgroundMusic").AddComponent<AudioSource>();
 		Sprite<SoundButtonController>("SoundButton", null, 7, 4);
 		Sprite<StartButtonController>("StartButton");
@@ -138,19 +152,6 @@ static class Scenes
 		Label("Content", nameField);
 		nameField.AddComponent<NameFieldController>();
 
-		var general = Obj("General");
-		general.AddComponent<CanvasRenderer>();
-		var generalScript = general.AddComponent<General>();
-		generalScript._banner_height = 50;
-		generalScript.banner = UIButton("banner", general).gameObject;
-		UIButton("CloseButton", generalScript.banner);
-		generalScript.noInternetPanel = Obj("NoInternetPanel", general, false);
-		UIText("NoInternetText", generalScript.noInternetPanel, "Không có kết nối mạng. Vui lòng kiểm tra lại.");
-		var noInternetButton = UIButton("NoInternetButton", generalScript.noInternetPanel).gameObject.AddComponent<NoInternetPopupConfirmButtonController>();
-		noInternetButton.noInternetPanel = generalScript.noInternetPanel;
-		noInternetButton.GetComponent<Button>().onClick.AddPersistentListener(noInternetButton, "ClosePopup");
-
-		Obj("AECanvas").AddComponent<AECanvas>();
 		Ads();
 
 		Obj("UniWebView").AddComponent<UniWebView>();

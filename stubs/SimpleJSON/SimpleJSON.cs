@@ -193,7 +193,10 @@ namespace SimpleJSON
 					Expect(s, ref i, ':');
 					obj[key] = ParseValue(s, ref i);
 					SkipSpace(s, ref i);
+					// Members may also run on without a comma, as the cache AdsButtonController
+					// writes does.
 					if (s[i] == ',') { i++; continue; }
+					if (s[i] == '"') continue;
 					Expect(s, ref i, '}');
 					return obj;
 				}

@@ -13,9 +13,15 @@ public class UniWebView : MonoBehaviour
 
 	public void SetShowSpinnerWhenLoading(bool show) { }
 
+	/// <summary>Loads on a later frame, as the page loads after the call returns.</summary>
 	public void Load(string url)
 	{
 		Console.WriteLine("[webview] load " + url);
+		Host.Post(() => Fetch(url));
+	}
+
+	void Fetch(string url)
+	{
 		try
 		{
 			var response = client.GetAsync(url).Result;

@@ -2,7 +2,8 @@
 // PlayerPrefs kept in a file, WWW over real HTTP and files, SystemInfo, and the Android activity
 // behind AndroidJavaClass/AndroidJavaObject. Settings are environment variables:
 // QUIZ_DATA_DIR (persistentDataPath), QUIZ_OFFLINE=1 (no internet), QUIZ_INSTALLED (installed
-// package ids, comma separated), QUIZ_FACEBOOK_USER (the user JSON that sign-in returns).
+// package ids, comma separated), QUIZ_FACEBOOK_USER (the user JSON that sign-in returns),
+// QUIZ_BASE_URL (sets the PlayerPrefs key BaseURL: the server the game asks).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -66,6 +67,8 @@ namespace UnityEngine
 							int tab = line.IndexOf('\t');
 							if (tab > 0) values[line.Substring(0, tab)] = line.Substring(tab + 1).Replace("\\n", "\n");
 						}
+					var baseUrl = Environment.GetEnvironmentVariable("QUIZ_BASE_URL");
+					if (!string.IsNullOrEmpty(baseUrl)) values["BaseURL"] = baseUrl;
 				}
 				return values;
 			}
