@@ -1,7 +1,8 @@
 // The console start of the game: it does the host's part (the scenes, the frames and the player's
 // input) and no more. Commands, one a line: tap NAME, key escape, popup LABEL, type TEXT,
 // wait SECONDS, screen, quit. The screen is printed after each; logs go to standard error.
-// QUIZ_VIRTUAL_TIME=1 runs frames without sleeping, each download finishing before the next frame.
+// QUIZ_VIRTUAL_TIME=1 runs frames without sleeping, and only for a command or a wait, each download
+// finishing before the next frame.
 // "--make-db SQL OUTPUT" makes the question database from its SQL (the build runs it).
 using System;
 using System.Collections.Concurrent;
@@ -45,7 +46,8 @@ static class Program
 		{
 			if (waitUntil < 0 && !print)
 			{
-				if (commands.TryTake(out var line)) print = Execute(line.Trim(), ref waitUntil);
+				// In virtual time no frame runs while the next command is awaited.
+				if (commands.TryTake(out var line, Host.VirtualTime ? Timeout.Infinite : 0)) print = Execute(line.Trim(), ref waitUntil);
 				else if (commands.IsCompleted) break;
 			}
 			float delta = 1f / Application.targetFrameRate;
