@@ -273,8 +273,9 @@ static class Scenes
 		Label("LoadingText", service.LoadingIndicator, "Đang tải...");
 		service.FacebookPromptPopup = Obj("FacebookPromptPopup", null, false);
 		Label("FacebookPromptText", service.FacebookPromptPopup, "Kết nối Facebook để lưu điểm và xem bảng xếp hạng?");
-		Sprite<ConfirmConnectFacebookButtonController>("ConnectFacebookButton", service.FacebookPromptPopup);
-		Sprite<CancelConnectFacebookButtonController>("CancelConnectFacebookButton", service.FacebookPromptPopup);
+		// Either answer also closes the prompt, through the cancel button behaviour on both.
+		Sprite<ConfirmConnectFacebookButtonController>("ConnectFacebookButton", service.FacebookPromptPopup).gameObject.AddComponent<ButtonController>().IsCancelButton = true;
+		Sprite<CancelConnectFacebookButtonController>("CancelConnectFacebookButton", service.FacebookPromptPopup).gameObject.AddComponent<ButtonController>().IsCancelButton = true;
 		UIButton("CloseLeaderboardButton", null, controller, "CloseLeaderboard");
 
 		controller.LeaderboardItem = Host.Prefab(Obj("LeaderboardItem"));

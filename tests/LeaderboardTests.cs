@@ -29,6 +29,7 @@ public class LeaderboardTests : IClassFixture<Server>
 		printed += screen = game.Send("wait 1");
 		Assert.Contains("[analytics] LOGIN_FACEBOOK", printed);
 		Assert.Equal(20, Listed(screen, "LeftPanel"));
+		Assert.DoesNotContain("FacebookPromptText", screen);
 		Assert.Contains("RightPanel/LeaderboardItem(Clone)/Name: Người Chơi", screen);
 		Assert.Contains("RightPanel/LeaderboardItem(Clone)/Score: $4200", screen);
 		Assert.DoesNotContain("LoadingText", screen);

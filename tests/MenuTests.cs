@@ -163,6 +163,18 @@ public class MenuTests : IClassFixture<Server>
 	}
 
 	[Fact]
+	public void J23_CheckWithTheServerDownShowsTheErrorPopup()
+	{
+		var own = new Server();
+		using var game = new Game(null, own.Setting);
+		game.Send("wait 1");
+		game.Send("tap AEButton");
+		own.Dispose();
+		game.Send("tap AECheckButton");
+		Assert.Contains("[popup] Thông báo: Có lỗi xảy ra. Xin vui lòng thử lại", game.Send("wait 1"));
+	}
+
+	[Fact]
 	public void J24_NameFieldShowsTheTypedText()
 	{
 		using var game = new Game();
