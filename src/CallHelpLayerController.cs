@@ -46,10 +46,10 @@ public class CallHelpLayerController : MonoBehaviour
 		// RightChoice is 1-based, so it is shifted to the 0-3 range used by Const.ChoiceLetters.
 		int rightAnswer = currentQuestion.RightChoice - 1;
 
-		// Counts entries equal to -1. The suggestion can only be random when all four are -1;
-		// otherwise it is always right.
+		// Counts the answers still shown (1). After a 50:50 the suggestion is always right;
+		// with all four shown it is random by level.
 		for (int i = 0; i < 4; i++) {
-			if (availableChoices [i] == -1) {
+			if (availableChoices [i] == 1) {
 				availableChoiceCount++;
 			}
 		}

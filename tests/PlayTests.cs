@@ -120,13 +120,22 @@ public class PlayTests : IClassFixture<Server>
 	{
 		using var game = new Game();
 		game.StartGame();
-		string right = game.RightLetter();
 		Assert.Equal(6, Regex.Matches(game.Send("tap CallButton"), @"CallChoice\d/Name").Count);
 		var screen = game.Send("tap CallChoice4");
 		Assert.Equal("Bác sĩ", Shown(screen, "CallLayer(Clone)/CallChoice4/Name"));
 		Assert.Single(Regex.Matches(screen, @"CallChoice\d/Name"));
-		Assert.Equal("Phương án " + right, Shown(screen, "CallLayer(Clone)/AnswerText"));
+		Assert.Matches("^Phương án [ABCD]$", Shown(screen, "CallLayer(Clone)/AnswerText"));
 		Assert.DoesNotContain("CallLayer", game.Send("tap CloseCall"));
+	}
+
+	[Fact]
+	public void PhoneAFriendIsRightAfterFiftyFifty()
+	{
+		using var game = new Game();
+		game.StartGame();
+		game.Send("tap FiftyButton");
+		game.Send("tap CallButton");
+		Assert.Equal("Phương án " + game.RightLetter(), Shown(game.Send("tap CallChoice1"), "CallLayer(Clone)/AnswerText"));
 	}
 
 	[Fact]
