@@ -217,7 +217,6 @@ namespace UnityEngine
 					bool ready = w.on is WaitForSeconds ? Time.time >= w.until
 						: w.on is WaitForEndOfFrame ? phase == "end" || w.frame < frameCount
 						: w.on is WWW www ? www.isDone
-						: w.on is AsyncOperation op ? op.isDone
 						: w.on is Coroutine inner ? inner.done
 						: w.frame < frameCount;
 					if (!ready) return;
@@ -285,7 +284,6 @@ namespace UnityEngine
 				var op = pendingLoad;
 				pendingLoad = null;
 				LoadScene(op.sceneName);
-				op.isDone = true;
 			}
 			var behaviours = AllActive().SelectMany(go => go.components.OfType<MonoBehaviour>()).ToArray();
 			foreach (var b in behaviours)

@@ -129,16 +129,14 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
 	}
 
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal readonly List<Transform> children = new List<Transform>();
 		public Vector3 position;
 		public Vector3 localScale = new Vector3(1, 1, 1);
 		public Transform parent { get; private set; }
 		public Transform root { get { return parent == null ? this : parent.root; } }
-		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
-		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
 		public Transform Find(string path)
 		{
@@ -190,7 +188,6 @@ namespace UnityEngine
 	{
 		internal string sceneName;
 		public bool allowSceneActivation = true;
-		public bool isDone { get; internal set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }

@@ -17,7 +17,6 @@ namespace UnityEngine
 	{
 		public float x, y, z;
 		public Vector3(float x, float y, float z = 0) { this.x = x; this.y = y; this.z = z; }
-		public override string ToString() { return string.Format("({0:0.0}, {1:0.0}, {2:0.0})", x, y, z); }
 	}
 
 	public struct Quaternion { public static readonly Quaternion identity = new Quaternion(); }
@@ -101,9 +100,8 @@ namespace UnityEngine
 	public class AudioSource : Component
 	{
 		public AudioClip clip;
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; Debug.Log("audio " + gameObject.name + ": play"); }
-		public void Stop() { isPlaying = false; Debug.Log("audio " + gameObject.name + ": stop"); }
+		public void Play() { Debug.Log("audio " + gameObject.name + ": play"); }
+		public void Stop() { Debug.Log("audio " + gameObject.name + ": stop"); }
 	}
 
 	public class Texture2D : Object
