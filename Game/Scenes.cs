@@ -139,8 +139,8 @@ static class Scenes
 		hotGames.prefabHotItem.title = UIText("Title", item);
 		hotGames.prefabHotItem.des = UIText("Description", item);
 
-		Obj("LeaderboardButtonObject").AddComponent<LeaderboardButtonController>();
-		UIButton("LeaderboardButton", null, GameObject.Find("LeaderboardButtonObject").GetComponent<LeaderboardButtonController>(), "OnButtonClicked");
+		var leaderboardButton = UIButton("LeaderboardButton", null);
+		leaderboardButton.onClick.AddPersistentListener(leaderboardButton.gameObject.AddComponent<LeaderboardButtonController>(), "OnButtonClicked");
 
 		var adsButton = Obj("AdsButton").AddComponent<AdsButtonController>();
 		adsButton.AppNameText = UIText("AppName", adsButton.gameObject);

@@ -78,14 +78,6 @@ public sealed class Game : IDisposable
 		}
 	}
 
-	/// <summary>Types quit and returns what was printed until the game ended.</summary>
-	public string Quit()
-	{
-		process.StandardInput.WriteLine("quit");
-		process.WaitForExit(30000);
-		return string.Join("\n", lines.GetConsumingEnumerable());
-	}
-
 	/// <summary>The letter of the answer that solves the question on the screen.</summary>
 	public string RightLetter()
 	{

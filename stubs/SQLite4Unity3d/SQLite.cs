@@ -64,7 +64,7 @@ namespace SQLite4Unity3d
 		}
 	}
 
-	public class SQLiteConnection : IDisposable
+	public class SQLiteConnection
 	{
 		readonly SqliteConnection connection;
 
@@ -103,8 +103,6 @@ namespace SQLite4Unity3d
 		}
 
 		public TableQuery<T> Table<T>() where T : new() { return new TableQuery<T>(this); }
-
-		public void Dispose() { connection.Dispose(); }
 	}
 
 	/// <summary>All rows of a table, read when enumerated, for LINQ to filter.</summary>
