@@ -78,9 +78,7 @@ namespace UnityEngine
 			var args = parameters.Length == 0 ? null : new object[] { arg ?? (parameters[0].ParameterType.IsValueType ? Activator.CreateInstance(parameters[0].ParameterType) : null) };
 			try
 			{
-				var result = info.Invoke(target, args);
-				if (result is IEnumerator routine && target is MonoBehaviour mb) StartCoroutine(mb, routine);
-				return result;
+				return info.Invoke(target, args);
 			}
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 			return null;
@@ -194,8 +192,6 @@ namespace UnityEngine
 			if (!co.done) coroutines.Add(co);
 			return co;
 		}
-
-		static object Waiting(Coroutine co) { return co.stack.Count > 0 ? co.stack.Peek() is Waiter w ? w.on : null : null; }
 
 		sealed class Waiter : IEnumerator
 		{
