@@ -11,6 +11,13 @@ public class LeaderboardTests : IClassFixture<Server>
 		return Regex.Matches(screen, "(?m)^" + panel + @"/LeaderboardItem\(Clone\)/Name: ").Count;
 	}
 
+	/// <summary>Taps the Menu's leaderboard button and waits for the scene.</summary>
+	static string Open(Game game)
+	{
+		game.Send("tap LeaderboardButton");
+		return game.Send("wait 2");
+	}
+
 	[Fact]
 	public void J15_ConnectSignsInPostsTheScoreAndRanksTheUser()
 	{
@@ -21,8 +28,7 @@ public class LeaderboardTests : IClassFixture<Server>
 		game.Answer(game.WrongLetter());
 		game.Send("tap ExitButton");
 		game.Send("wait 2");
-		game.Send("tap LeaderboardButton");
-		var screen = game.Send("wait 2");
+		var screen = Open(game);
 		Assert.Contains("FacebookPromptText: Kết nối Facebook", screen);
 		Assert.Equal(0, Listed(screen, "LeftPanel"));
 		var printed = game.Send("tap ConnectFacebookButton");
@@ -37,8 +43,7 @@ public class LeaderboardTests : IClassFixture<Server>
 		Assert.False(File.Exists(Path.Combine(game.DataDir, "CurrentScore.txt")));
 		game.Send("tap CloseLeaderboardButton");
 		Assert.Contains("== Menu ==", game.Send("wait 2"));
-		game.Send("tap LeaderboardButton");
-		screen = game.Send("wait 2");
+		screen = Open(game);
 		Assert.DoesNotContain("FacebookPromptText", screen);
 		Assert.Contains("Name: Người Chơi", screen);
 	}
@@ -47,8 +52,7 @@ public class LeaderboardTests : IClassFixture<Server>
 	public void J15_CancelShowsTheRankingWithoutAUser()
 	{
 		using var game = new Game(null, server.Setting);
-		game.Send("tap LeaderboardButton");
-		game.Send("wait 2");
+		Open(game);
 		game.Send("tap CancelConnectFacebookButton");
 		var screen = game.Send("wait 1");
 		Assert.Equal(20, Listed(screen, "LeftPanel"));
@@ -60,8 +64,7 @@ public class LeaderboardTests : IClassFixture<Server>
 	public void J15_FailedSignInShowsTheRankingWithoutAUser()
 	{
 		using var game = new Game(null, server.Setting);
-		game.Send("tap LeaderboardButton");
-		game.Send("wait 2");
+		Open(game);
 		game.Send("tap ConnectFacebookButton");
 		var screen = game.Send("wait 1");
 		Assert.Equal(20, Listed(screen, "LeftPanel"));
@@ -72,8 +75,7 @@ public class LeaderboardTests : IClassFixture<Server>
 	public void J15_ServerDownListsNothingAndHidesTheIndicator()
 	{
 		using var game = new Game(null, "QUIZ_BASE_URL=http://127.0.0.1:9", "QUIZ_FACEBOOK_USER={\"id\":\"fb-down\",\"name\":\"Lan\"}");
-		game.Send("tap LeaderboardButton");
-		game.Send("wait 2");
+		Open(game);
 		game.Send("tap ConnectFacebookButton");
 		var screen = game.Send("wait 2");
 		Assert.Equal(0, Listed(screen, "LeftPanel"));
@@ -85,8 +87,7 @@ public class LeaderboardTests : IClassFixture<Server>
 	public void J25_OfflineNoticeGoesBackToTheMenu()
 	{
 		using var game = new Game(null, "QUIZ_OFFLINE=1");
-		game.Send("tap LeaderboardButton");
-		var screen = game.Send("wait 2");
+		var screen = Open(game);
 		Assert.Contains("== Leaderboard ==", screen);
 		Assert.Contains("NoInternetText: Không có kết nối mạng.", screen);
 		game.Send("tap NoInternetButton");
