@@ -1,12 +1,13 @@
 // The console start of the game: it does the host's part (the scenes, the frames and the player's
-// input) and no more. Commands, one a line: tap NAME, key escape, popup LABEL, type TEXT,
-// wait SECONDS, screen, quit. The screen is printed after each; logs go to standard error.
+// input) and no more. Commands, one a line: tap NAME, drag NAME X Y, key escape, popup LABEL,
+// type TEXT, wait SECONDS, screen, quit. The screen is printed after each; logs go to standard error.
 // QUIZ_VIRTUAL_TIME=1 runs frames without sleeping, and only for a command or a wait, each download
 // finishing before the next frame.
 // "--make-db SQL OUTPUT" makes the question database from its SQL (the build runs it).
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -17,6 +18,9 @@ using UnityEngine.UI;
 
 static class Program
 {
+	/// <summary>The object the last drag command moved; the next screen prints its position.</summary>
+	static GameObject dragged;
+
 	static int Main(string[] args)
 	{
 		if (args.Length == 3 && args[0] == "--make-db")
@@ -87,6 +91,20 @@ static class Program
 					target.SendMessage("OnMouseUpAsButton");
 				}
 				return true;
+			case "drag":
+				// The pointer's part of the scene's event triggers: drag to (X, Y), then drop.
+				var words = rest.Split(' ');
+				dragged = words.Length < 3 ? null : GameObject.Find(string.Join(" ", words.Take(words.Length - 2)));
+				float x, y;
+				if (dragged == null) Console.WriteLine("no such object on the screen: " + rest);
+				else if (float.TryParse(words[words.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+					&& float.TryParse(words[words.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+				{
+					Input.mousePosition = new Vector3(x, y, 0);
+					dragged.SendMessage("OnDrag");
+					dragged.SendMessage("OnDrop");
+				}
+				return true;
 			case "key":
 				Host.KeyUp = rest.ToLowerInvariant();
 				return true;
@@ -109,7 +127,7 @@ static class Program
 			case "":
 				return false;
 			default:
-				Console.WriteLine("commands: tap NAME, key escape, popup LABEL, type TEXT, wait SECONDS, screen, quit");
+				Console.WriteLine("commands: tap NAME, drag NAME X Y, key escape, popup LABEL, type TEXT, wait SECONDS, screen, quit");
 				return false;
 		}
 	}
@@ -125,6 +143,12 @@ static class Program
 			sb.Append(Host.PathOf(go)).Append(": ").Append(text.Replace("\n", " ")).Append('\n');
 		}
 		if (MNPopup.Current != null) sb.Append("[popup] ").Append(MNPopup.Current).Append('\n');
+		if (dragged != null)
+		{
+			var position = dragged.transform.position;
+			sb.Append(FormattableString.Invariant($"{Host.PathOf(dragged)} at ({position.x}, {position.y})\n"));
+			dragged = null;
+		}
 		Console.Write(sb.Append("==\n"));
 	}
 

@@ -67,7 +67,7 @@ static class Scenes
 		camera.AddComponent<Camera>();
 		var sceneManager = Obj("SceneManager");
 		sceneManager.AddComponent<SceneManager>();
-		sceneManager.AddComponent<Fading>();
+		sceneManager.AddComponent<Fading>().fadeOutTexture = Blank.texture;
 	}
 
 	/// <summary>The ad rotation with its house popup and native ad panel.</summary>

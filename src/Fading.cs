@@ -15,6 +15,9 @@ public class Fading : MonoBehaviour
 	void OnGUI()
 	{
 		_alpha = Mathf.Clamp01(_alpha + _fadeDir * fadeSpeed * Time.deltaTime);
+		GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, _alpha);
+		GUI.depth = -1000;
+		GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), fadeOutTexture);
 	}
 
 	public float BeginFade(int direction)

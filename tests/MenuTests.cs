@@ -140,10 +140,11 @@ public class MenuTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J23_CoinButtonOpensTheOfferWallAndCreditsTheXu()
+	public void J23_CoinButtonSnapsToAnEdgeOpensTheOfferWallAndCreditsTheXu()
 	{
 		using var game = new Game(null, server.Setting);
 		game.Send("wait 1");
+		Assert.Contains("AEButton at (300, 670)", game.Send("drag AEButton 300 600"));
 		var printed = game.Send("tap AEButton");
 		Assert.Contains("[webview] load " + server.Url + "/eco/offerwall?appid=altp&clientid=altp_eco_", printed);
 		Assert.Contains("WebViewPanel/WebViewHeader: 0 xu", printed);

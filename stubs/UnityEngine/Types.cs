@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's value types and small services (plain replacement, not Unity):
-// vectors, colours, Mathf, Random with Unity's ranges, Time, Screen, Input, Debug, and the plain
+// vectors, colours, Mathf, Random with Unity's ranges, Time, Screen, GUI, Input, Debug, and the plain
 // components (renderers, text meshes, audio, animator, camera).
 using System;
 
@@ -52,6 +52,15 @@ namespace UnityEngine
 	{
 		public static int width = 1280;
 		public static int height = 720;
+	}
+
+	/// <summary>The immediate-mode GUI, as a plain stand-in of the renderer: it takes the values and
+	/// draws nothing.</summary>
+	public static class GUI
+	{
+		public static Color color = new Color(1, 1, 1, 1);
+		public static int depth;
+		public static void DrawTexture(Rect position, Texture2D image) { }
 	}
 
 	public enum KeyCode { Escape }
