@@ -97,8 +97,7 @@ static class Program
 				dragged = words.Length < 3 ? null : GameObject.Find(string.Join(" ", words.Take(words.Length - 2)));
 				float x, y;
 				if (dragged == null) Console.WriteLine("no such object on the screen: " + rest);
-				else if (float.TryParse(words[words.Length - 2], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
-					&& float.TryParse(words[words.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+				else if (Number(words[words.Length - 2], out x) && Number(words[words.Length - 1], out y))
 				{
 					Input.mousePosition = new Vector3(x, y, 0);
 					dragged.SendMessage("OnDrag");
@@ -116,7 +115,7 @@ static class Program
 				return true;
 			case "wait":
 				float seconds;
-				float.TryParse(rest, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds);
+				Number(rest, out seconds);
 				waitUntil = UnityEngine.Time.time + seconds;
 				return false;
 			case "screen":
@@ -130,6 +129,11 @@ static class Program
 				Console.WriteLine("commands: tap NAME, drag NAME X Y, key escape, popup LABEL, type TEXT, wait SECONDS, screen, quit");
 				return false;
 		}
+	}
+
+	static bool Number(string text, out float value)
+	{
+		return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
 	}
 
 	static void PrintScreen()
