@@ -94,14 +94,15 @@ static class Program
 			case "drag":
 				// The pointer's part of the scene's event triggers: drag to (X, Y), then drop.
 				var words = rest.Split(' ');
-				dragged = words.Length < 3 ? null : GameObject.Find(string.Join(" ", words.Take(words.Length - 2)));
+				target = words.Length < 3 ? null : GameObject.Find(string.Join(" ", words.Take(words.Length - 2)));
 				float x, y;
-				if (dragged == null) Console.WriteLine("no such object on the screen: " + rest);
+				if (target == null) Console.WriteLine("no such object on the screen: " + rest);
 				else if (Number(words[words.Length - 2], out x) && Number(words[words.Length - 1], out y))
 				{
 					Input.mousePosition = new Vector3(x, y, 0);
-					dragged.SendMessage("OnDrag");
-					dragged.SendMessage("OnDrop");
+					target.SendMessage("OnDrag");
+					target.SendMessage("OnDrop");
+					dragged = target;
 				}
 				return true;
 			case "key":
