@@ -80,12 +80,18 @@ public class AECanvas : MonoBehaviour
 
     public void AnalyticsStartNewGame()
     {
-        FirebaseAnalytics.LogEvent("START_NEW_GAME");
+        if (firebaseInitialized)
+        {
+            FirebaseAnalytics.LogEvent("START_NEW_GAME");
+        }
     }
 
     public void AnalyticsLoginFB()
     {
-        FirebaseAnalytics.LogEvent("LOGIN_FACEBOOK");
+        if (firebaseInitialized)
+        {
+            FirebaseAnalytics.LogEvent("LOGIN_FACEBOOK");
+        }
     }
 
     public void AnalyticsCustomEvent()

@@ -21,6 +21,7 @@ public class AdsButtonController : MonoBehaviour
 	
 
 	    private List<AppInfo> listApp = new List<AppInfo>();
+	    private Sprite _avatar;
 
 	    void Awake()
 	    {
@@ -65,9 +66,13 @@ public class AdsButtonController : MonoBehaviour
 
 	    public void OnlineButtonClick()
 	    {
-			// Logs a click for the current app, opens its store page, then picks another app.
-			FindObjectOfType<AECanvas>().AnalyticsClicksEvent(listApp[index].UrlScheme,"R");
-			Application.OpenURL(listApp[index].StoreUrl);
+			// Logs a click for the current app, opens its store page, then picks another app. With an
+			// empty list there is nothing to open.
+			if (index < listApp.Count)
+			{
+				FindObjectOfType<AECanvas>().AnalyticsClicksEvent(listApp[index].UrlScheme,"R");
+				Application.OpenURL(listApp[index].StoreUrl);
+			}
 	        SetInfo();
 	    }
 
@@ -110,6 +115,10 @@ public class AdsButtonController : MonoBehaviour
 	                // Apps already installed are left out of both the list and the cache.
 	                if (!StaticInterop.CheckInstalled(app.UrlScheme))
 	                {
+	                    if (listApp.Count > 0)
+	                    {
+	                        incentiveStr += ",";
+	                    }
 	                    incentiveStr += "\"" + i + "\":" + response["config"]["IncentiveAdvertising"]["Android"][i].ToString();
 	                    listApp.Add(app);
 	                    totalPercent += app.Percent;
@@ -145,10 +154,18 @@ public class AdsButtonController : MonoBehaviour
 	            request.LoadImageIntoTexture(avaTexture);
 	            Sprite playerAvatar = Sprite.Create(avaTexture, new Rect(0, 0, avaTexture.width, avaTexture.height),
 	                new Vector2(0.5f, 0.5f));
+	            // The last downloaded icon is freed as this one replaces it.
+	            if (_avatar)
+	            {
+	                Destroy(_avatar.texture);
+	                Destroy(_avatar);
+	            }
+	            _avatar = playerAvatar;
 	            AppIconImage.sprite = playerAvatar;
 				// The impression is logged only once the icon has loaded.
 				FindObjectOfType<AECanvas>().AnalyticsImpressionsEvent(listApp[index].UrlScheme,"R");
 	        }
+	        request.Dispose();
 	    }
 
 	    WWW BuidlRequest(string url, string jsonsString)
@@ -165,9 +182,9 @@ public class AdsButtonController : MonoBehaviour
 
 	    int GetAppIndex()
 	    {
-	        // Weighted pick. With weights 30 and 70 the roll is 0 to 100: below 30 picks 0, 30 to
-	        // 99 picks 1. A roll past the last weight falls back to 0.
-	        int dice_number = Random.Range(0, totalPercent + 1);
+	        // Weighted pick. With weights 30 and 70 the roll is 0 to 99: below 30 picks 0, 30 to
+	        // 99 picks 1. With no weight at all it falls back to 0.
+	        int dice_number = Random.Range(0, totalPercent);
 	        int playing = 0;
 	        for (int i = 0; i < listApp.Count; i++)
 	        {
@@ -183,7 +200,10 @@ public class AdsButtonController : MonoBehaviour
 
 	    public void OnClick()
 	    {
-	        Application.OpenURL(listApp[index].StoreUrl);
+	        if (index < listApp.Count)
+	        {
+	            Application.OpenURL(listApp[index].StoreUrl);
+	        }
 	        SetInfo();
 	    }
 

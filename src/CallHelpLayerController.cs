@@ -24,6 +24,10 @@ public class CallHelpLayerController : MonoBehaviour
 
 	public void ShowAnswer (int index)
 	{
+		// The answer is given once; tapping the kept choice again changes nothing.
+		if (_answerText.GetComponent<Renderer> ().enabled) {
+			return;
+		}
 		int answerIndex = GenerateAnswer ();
 		foreach (Transform buttonTransform in _listChoiceButton) {
 			// The button whose Index matches the tapped index is the only one kept.

@@ -121,10 +121,10 @@ public class General : MonoBehaviour
 
 	void GetWebSettingUrls()
 	{
-		ws_urls[0] = "http://cfg1.example/cfg/";
-		ws_urls[1] = "http://cfg2.example/cfg/";
-		ws_urls[2] = "http://cfg3.example/cfg/";
-		ws_urls[3] = "http://cfg4.example/cfg/";
+		ws_urls[0] = "https://cfg1.example/cfg/";
+		ws_urls[1] = "https://cfg2.example/cfg/";
+		ws_urls[2] = "https://cfg3.example/cfg/";
+		ws_urls[3] = "https://cfg4.example/cfg/";
 		ws_urls[4] = "https://raw.githubusercontent.com/example-user/cf/master/my";
 		GetServerPort(0);
 	}
@@ -170,12 +170,12 @@ public class General : MonoBehaviour
 	public static int RandomWeighted()
 	{
 		int total = 0;
-		int ran = UnityEngine.Random.Range(0, weightTotal + 1);
+		int ran = UnityEngine.Random.Range(0, weightTotal);
 		int idx = 0;
 		for(idx=0; idx < weights.Length; idx++)
 		{
 			total += weights[idx];
-			if (total >= ran)
+			if (total > ran)
 			{
 				break;
 			}
@@ -349,9 +349,11 @@ public class General : MonoBehaviour
 			if (forceUpdate != "0")
 			{
 				string version = json["config"]["android_update"]["version"];
-				if (Application.version != version)
+				string url = json["config"]["android_update"]["URL"];
+				// Only a store page is offered as the update.
+				if (Application.version != version && url != null && (url.StartsWith("market://details?id=") || url.StartsWith("https://play.google.com/store/apps/details?id=")))
 				{
-					OpenMessageUpdate(json["config"]["android_update"]["URL"]);
+					OpenMessageUpdate(url);
 				}
 			}
 			SaveSettings();
@@ -435,6 +437,7 @@ public class General : MonoBehaviour
 	{
 		if (!string.IsNullOrEmpty(GG_banner))
 		{
+			CloseBanner();
 			bannerView = new BannerView(GG_banner, adSizeGG, adPos);
 
 			// Load a banner ad
@@ -514,7 +517,7 @@ public class General : MonoBehaviour
 
 	public static int GetIndexGM()
 	{
-		int per = UnityEngine.Random.Range(0, totalPercent + 1);
+		int per = UnityEngine.Random.Range(0, totalPercent);
 		int all = 0;
 		for (int i = 0; i < listApp.Count; i++)
 		{
@@ -532,12 +535,13 @@ public class General : MonoBehaviour
 		var idx_gm = GetIndexGM();
 		if (idx_gm < listApp.Count)
 		{
+			var app = listApp[idx_gm];
 			if (banner)
 			{
 				banner.GetComponent<Button>().onClick.RemoveAllListeners();
 				banner.GetComponent<Button>().onClick.AddListener(() =>
 				{
-					Application.OpenURL(listApp[idx_gm].store_url);
+					Application.OpenURL(app.store_url);
 				});
 			}
 
@@ -554,7 +558,14 @@ public class General : MonoBehaviour
 		{
 			try
 			{
-				imageBanner = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+				// Each read of www.texture makes a new texture, so it is read once; the last banner is freed.
+				Texture2D texture = www.texture;
+				if (imageBanner)
+				{
+					Destroy(imageBanner.texture);
+					Destroy(imageBanner);
+				}
+				imageBanner = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
 				banner.GetComponent<Image>().sprite = imageBanner;
 				_bannerSuccess = true;
 			}

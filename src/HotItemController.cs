@@ -55,9 +55,12 @@ public class HotItemController : MonoBehaviour
         {
             try
             {
-                icon.sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+                // Each read of www.texture makes a new texture, so it is read once.
+                Texture2D texture = www.texture;
+                icon.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
             }
             catch (Exception) { }
         }
+        www.Dispose();
     }
 }

@@ -24,9 +24,10 @@ public class StaticInterop
     public static bool IsAppInstalled(string store_id)
     {
         
-        AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-        AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
+        // The using declarations release the Java references when the method returns.
+        using AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
         Debug.Log(" ********LaunchOtherApp ");
         AndroidJavaObject launchIntent = null;
         try
@@ -41,13 +42,16 @@ public class StaticInterop
   
         if (launchIntent == null)
             return false;
+        launchIntent.Dispose();
         return true;
     }
 
     public static string GetTime()
     {
-        AndroidJavaClass EcoPlugin = new AndroidJavaClass("com.archer.ecoplugin.Eco_Plugin");
-        return EcoPlugin.CallStatic<string>("getTime");
+        using (AndroidJavaClass EcoPlugin = new AndroidJavaClass("com.archer.ecoplugin.Eco_Plugin"))
+        {
+            return EcoPlugin.CallStatic<string>("getTime");
+        }
     }
 
 	public static bool CheckInstalled(string url)

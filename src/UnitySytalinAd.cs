@@ -117,6 +117,11 @@ public class UnitySytalinAd : MonoBehaviour
             interstitial.Destroy();
         }
 
+        if (interstitialAd)
+        {
+            interstitialAd.Dispose();
+        }
+
         Debug.Log("NativeAdTest was destroyed!");
     }
 
@@ -194,12 +199,20 @@ public class UnitySytalinAd : MonoBehaviour
         }
     }
 
-    void RequestInterstitialFB()
+    /// <summary>
+    /// isFirst is passed on from CreateNativeAd: as there, a failure after Google has failed settles
+    /// on the popup (2).
+    /// </summary>
+    void RequestInterstitialFB(bool isFirst = true)
     {
         // Clears the flag so an earlier load is not shown in place of this one.
         isLoaded = false;
         if (!string.IsNullOrEmpty(General.FB_popup))
         {
+            if (interstitialAd)
+            {
+                interstitialAd.Dispose();
+            }
             interstitialAd = new AudienceNetwork.InterstitialAd(General.FB_popup);
 
             interstitialAd.Register(gameObject);
@@ -215,8 +228,15 @@ public class UnitySytalinAd : MonoBehaviour
             {
                 Debug.Log("Interstitial ad failed to load with error: " + error);
                 // If the social-network ad fails, the Google interstitial is tried next.
-                idx_ads = 1;
-                RequestInterstitialGG();
+                if (isFirst)
+                {
+                    idx_ads = 1;
+                    RequestInterstitialGG();
+                }
+                else
+                {
+                    idx_ads = 2;
+                }
             };
 
             interstitialAd.InterstitialAdWillLogImpression = delegate ()
@@ -234,8 +254,15 @@ public class UnitySytalinAd : MonoBehaviour
         }
         else
         {
-            idx_ads = 1;
-            RequestInterstitialGG();
+            if (isFirst)
+            {
+                idx_ads = 1;
+                RequestInterstitialGG();
+            }
+            else
+            {
+                idx_ads = 2;
+            }
         }
     }
 
@@ -268,7 +295,7 @@ public class UnitySytalinAd : MonoBehaviour
     {
         if (!isShowNative())
         {
-            RequestInterstitialFB();
+            RequestInterstitialFB(isFirst);
             return;
         }
 
@@ -311,7 +338,9 @@ public class UnitySytalinAd : MonoBehaviour
                     {
                         idx_ads = 2;
                     }
-                    // Cleared so the next CreateNativeAd builds a fresh ad.
+                    // Released and cleared so the next CreateNativeAd builds a fresh ad.
+                    nativeAd.Dispose();
+                    Destroy(gameObject.GetComponent<NativeAdHandler>());
                     nativeAd = null;
                 };
 
@@ -371,10 +400,11 @@ public class UnitySytalinAd : MonoBehaviour
     void GetPopupAd()
     {
         indexGM = General.GetIndexGM();
-        // If the index is out of range there is no app to promote, so this falls back to the
-        // native ad.
+        // If the index is out of range there is no app to promote, so a popup pick (2) falls back
+        // to the native ad; a pick of 0 or 1 keeps the request already made for it.
         if (indexGM < General.listApp.Count)
         {
+            AppData app = General.listApp[indexGM];
             if (native_ixredor)
             {
                 // Clears earlier listeners so repeated calls do not stack clicks. This also
@@ -383,8 +413,8 @@ public class UnitySytalinAd : MonoBehaviour
                 //click popup
                 native_ixredor.GetComponent<Button>().onClick.AddListener(() =>
                 {
-                    Application.OpenURL(General.listApp[indexGM].store_url);
-                    FindObjectOfType<AECanvas>().AnalyticsClicksEvent(General.listApp[indexGM].install_id, "P1");
+                    Application.OpenURL(app.store_url);
+                    FindObjectOfType<AECanvas>().AnalyticsClicksEvent(app.install_id, "P1");
                 });
                 native_ixredor.GetComponent<Button>().onClick.AddListener(() => { ClosePopup5play(); });
             }
@@ -401,7 +431,7 @@ public class UnitySytalinAd : MonoBehaviour
                 StartCoroutine(WaitForGetImage(homeLink));
             }
         }
-        else
+        else if (idx_ads == 2)
         {
             idx_ads = 0;
             CreateNativeAd();
@@ -430,8 +460,15 @@ public class UnitySytalinAd : MonoBehaviour
         {
             try
             {
-                // Any exception while building the sprite leaves the flag false.
-                image = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), new Vector2(0.5f, 0.5f));
+                // Any exception while building the sprite leaves the flag false. Each read of
+                // www.texture makes a new texture, so it is read once; the last image is freed.
+                Texture2D texture = www.texture;
+                if (image)
+                {
+                    Destroy(image.texture);
+                    Destroy(image);
+                }
+                image = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
                 native_ixredor.GetComponent<Image>().sprite = image;
                 _load5playImage = true;
             }
@@ -440,6 +477,7 @@ public class UnitySytalinAd : MonoBehaviour
 
             }
         }
+        www.Dispose();
     }
 
     void ClosePopup5play()
@@ -462,16 +500,19 @@ public class UnitySytalinAd : MonoBehaviour
         if (interstitial != null && interstitial.IsLoaded())
         {
             interstitial.Show();
+            return;
         }
         else
         {
             if (_load5playImage && General.show_popup)
             {
                 ShowPopup5play();
+                return;
             }
         }
 
-        // Runs whether or not anything was shown, so the next ad is always being prepared.
+        // Runs when nothing was shown. A shown ad prepares the next when it closes, so the next
+        // request does not replace the one on screen.
         CreateNextAds();
     }
 
@@ -528,6 +569,7 @@ public class UnitySytalinAd : MonoBehaviour
     public void HandleInterstitialClosed(object sender, EventArgs args)
     {
         MonoBehaviour.print("HandleInterstitialClosed event received");
+        CreateNextAds();
     }
 
     public void HandleInterstitialLeftApplication(object sender, EventArgs args)

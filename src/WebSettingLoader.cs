@@ -107,6 +107,7 @@ public class WebSettingLoader : MonoBehaviour
             AEGlobals.AE_URL = Decrypt(PlayerPrefs.GetString("wps1", string.Empty));
             AEGlobals.AE_INFO = Decrypt(PlayerPrefs.GetString("wps2", string.Empty));
         }
+        request.Dispose();
     }
 
     string GetFBID()

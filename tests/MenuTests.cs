@@ -78,6 +78,11 @@ public class MenuTests : IClassFixture<Server>
 		Assert.Matches(@"\[open url\] market://details\?id=com\.example\.quiz\.\w+", printed);
 		Assert.Matches(@"\[analytics\] CLICKS_com\.example\.quiz\.\w+_P1", printed);
 		Assert.Contains("no such object on the screen", game.Send("tap HousePopup"));
+		// The saved choice of the full-screen ad, with no ad ids at all, falls back to an end.
+		var dir = Directory.CreateTempSubdirectory("quiz-test-").FullName;
+		File.WriteAllText(Path.Combine(dir, "PlayerPrefs.txt"), "altp_show_native\t1\n");
+		using var fullScreen = new Game(dir, "QUIZ_BASE_URL=http://127.0.0.1:9");
+		Assert.Contains("== Menu ==", fullScreen.Send("wait 1"));
 	}
 
 	[Fact]
@@ -117,9 +122,17 @@ public class MenuTests : IClassFixture<Server>
 			var shown = Regex.Match(game.Send("wait 1"), "AdsButton/AppName: (.*)").Groups[1].Value;
 			Assert.Contains("[open url] market://details?id=com.example.quiz." + names[shown], game.Send("tap AdsAppButton"));
 			Assert.Contains("[open url] " + server.Url + "/eco/policy.html", game.Send("tap PolicyButton"));
+			var cache = Regex.Match(File.ReadAllText(Path.Combine(dir, "PlayerPrefs.txt")), "IncentiveAds\t(.*)").Groups[1].Value;
+			Assert.Equal(3, System.Text.Json.JsonDocument.Parse(cache).RootElement.EnumerateObject().Count());
 		}
 		using (var offline = new Game(dir, "QUIZ_BASE_URL=http://127.0.0.1:9"))
 			Assert.Contains(Regex.Match(offline.Send("wait 1"), "AdsButton/AppName: (.*)").Groups[1].Value, names.Keys);
+		using (var empty = new Game(null, "QUIZ_BASE_URL=http://127.0.0.1:9"))
+		{
+			empty.Send("wait 1");
+			Assert.DoesNotContain("[open url]", empty.Send("tap AdsAppButton"));
+			Assert.False(empty.Logged("exception"));
+		}
 	}
 
 	[Fact]

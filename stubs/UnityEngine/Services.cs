@@ -87,7 +87,7 @@ namespace UnityEngine
 
 	/// <summary>A download: HTTP GET, or POST when a body is given; jar:file://...!/assets/NAME and
 	/// file:// read local files.</summary>
-	public class WWW
+	public class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
 		readonly Task task;
@@ -150,6 +150,8 @@ namespace UnityEngine
 				return new Texture2D(be(16), be(20));
 			}
 		}
+
+		public void Dispose() { }
 
 		public void LoadImageIntoTexture(Texture2D tex)
 		{
