@@ -27,11 +27,11 @@ public class AdsButtonController : MonoBehaviour
 	    {
 			// Loads the cached list first so there is something to show if the request fails. A
 			// successful reply replaces it.
-			LoadIntenciveData();
+			LoadIncentiveData();
 			GetConfigServer();
 	    }
 
-	    void LoadIntenciveData()
+	    void LoadIncentiveData()
 	    {
 	        string incentiveStr = PlayerPrefs.GetString("IncentiveAds",string.Empty);
 	        if (!string.IsNullOrEmpty(incentiveStr))
@@ -87,7 +87,7 @@ public class AdsButtonController : MonoBehaviour
 	        paramsJsonClass.Add("did", SystemInfo.deviceUniqueIdentifier);
 	        JSONClass jsonObject = paramsJsonClass;
 	        jsonObject["os"] = "android";
-	        WWW request = BuidlRequest(General.BaseURL + General.getServiceConfig(), jsonObject.ToString());
+	        WWW request = BuildRequest(General.BaseURL + General.getServiceConfig(), jsonObject.ToString());
 	        StartCoroutine(WaitForGetConfig(request));
 	    }
 
@@ -168,7 +168,7 @@ public class AdsButtonController : MonoBehaviour
 	        request.Dispose();
 	    }
 
-	    WWW BuidlRequest(string url, string jsonsString)
+	    WWW BuildRequest(string url, string jsonsString)
 	    {
 	        UTF8Encoding encoding = new UTF8Encoding();
 	        Dictionary<string, string> headers = new Dictionary<string, string>()

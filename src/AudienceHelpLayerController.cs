@@ -43,7 +43,7 @@ public class AudienceHelpLayerController : MonoBehaviour {
 	/// <param name="availableChoices">Available choices.</param>
 	public void GeneratePercent(int currentQuestion, 
 		int rightChoice, int[] availableChoices) {
-		int remainChoceNumber = 0;
+		int remainChoiceNumber = 0;
 		int remainPercent = 100;
 		int rightPercent = 0; // For avoiding possible negtive result
 
@@ -66,13 +66,13 @@ public class AudienceHelpLayerController : MonoBehaviour {
 		// availableChoices needs four entries, with 1 for each answer still shown.
 		for (int i = 0; i < 4; i++) {
 			if (availableChoices[i] == 1) {
-				remainChoceNumber++;
+				remainChoiceNumber++;
 			}
 		}
 
 		// When some answers are removed, only the ones still shown get a share. Otherwise every
 		// answer still at zero gets one.
-		if (remainChoceNumber < 4) {
+		if (remainChoiceNumber < 4) {
 			for (int i = 0; i < 4; i++) {
 				if (availableChoices[i] == 1 && _percents[i] == 0) {
 					// Each share is 0 to remainPercent - 1 of what is left, so the total never

@@ -14,7 +14,7 @@ public class ConfirmSettingController : ButtonController {
 	
 	protected override bool OnButtonClicked ()
 	{
-		SettingManager.ToogleConfirmAnswerSetting ();
+		SettingManager.ToggleConfirmAnswerSetting ();
 		ShuffleSprite ();
 		return true;
 	}

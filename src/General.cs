@@ -280,11 +280,11 @@ public class General : MonoBehaviour
 			{ "did", SystemInfo.deviceUniqueIdentifier}
 		};
 		jsons["os"] = "android";
-		WWW request = BuidlRequest(BaseURL + getServiceConfig(),jsons.ToString());
+		WWW request = BuildRequest(BaseURL + getServiceConfig(),jsons.ToString());
 		StartCoroutine(WaitForGetConfig(request));
 	}
 
-	WWW BuidlRequest(string url, string jsonsString)
+	WWW BuildRequest(string url, string jsonsString)
 	{
 		var encoding = new System.Text.UTF8Encoding();
 		var headers = new Dictionary<string, string>();
@@ -590,7 +590,7 @@ public class General : MonoBehaviour
 			{ "event", "more_all"}
 		};
 		jsons["os"] = "android";
-		WWW request = BuidlRequest(BaseURL + getServiceMoreall(), jsons.ToString());
+		WWW request = BuildRequest(BaseURL + getServiceMoreall(), jsons.ToString());
 		StartCoroutine(WaitForGet5playMoreGames(request));
 	}
 
@@ -638,7 +638,7 @@ public class General : MonoBehaviour
 		};
 		jsons["install"].AsBool = isInstall;
 		jsons["os"] = "android";
-		WWW request = BuidlRequest(BaseURL + "/eco/check", jsons.ToString());
+		WWW request = BuildRequest(BaseURL + "/eco/check", jsons.ToString());
 		StartCoroutine(WaitForPostInstalls(request));
 	}
 

@@ -58,7 +58,7 @@ public class LeaderboardService : MonoBehaviour
 
 		print ("get user ranking request: " + requestJson.ToString ());
 
-		WWW www = BuidlRequest (General.BaseURL + General.getServiceTopscore (), requestJson.ToString ());
+		WWW www = BuildRequest (General.BaseURL + General.getServiceTopscore (), requestJson.ToString ());
 
 		StartCoroutine (WaitForGetUserRanking (www));
 	}
@@ -66,7 +66,7 @@ public class LeaderboardService : MonoBehaviour
 	/// <summary>
 	/// Passing a body makes WWW send a POST, here with a JSON content type.
 	/// </summary>
-	WWW BuidlRequest (string url, string jsonsString)
+	WWW BuildRequest (string url, string jsonsString)
 	{
 		UTF8Encoding encoding = new System.Text.UTF8Encoding ();
 		Dictionary<string, string> postHeader = new Dictionary<string, string> ();
@@ -103,7 +103,7 @@ public class LeaderboardService : MonoBehaviour
 
 		print ("post score object: " + submitScoreJson.ToString ());
 
-		WWW www = BuidlRequest (General.BaseURL + General.getServiceRecord (), submitScoreJson.ToString ());
+		WWW www = BuildRequest (General.BaseURL + General.getServiceRecord (), submitScoreJson.ToString ());
 
 		StartCoroutine (WaitForPostScore (www, facebookID));
 	}
@@ -134,7 +134,7 @@ public class LeaderboardService : MonoBehaviour
 
 		print ("post user info object: " + submitScoreJson.ToString ());
 
-		WWW www = BuidlRequest (General.BaseURL + General.getServiceSignin(), submitScoreJson.ToString ());
+		WWW www = BuildRequest (General.BaseURL + General.getServiceSignin(), submitScoreJson.ToString ());
 
 		// The "id" of the user info is carried forward as the Facebook ID.
 		StartCoroutine (WaitForPostUserInfo (www, data ["id"]));

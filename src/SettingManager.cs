@@ -110,7 +110,7 @@ public class SettingManager
         SaveSettings();
     }
 
-    public static void ToogleConfirmAnswerSetting()
+    public static void ToggleConfirmAnswerSetting()
     {
         IsConfirmAnswer = !IsConfirmAnswer;
         SaveSettings();

@@ -438,7 +438,7 @@ public class UnitySytalinAd : MonoBehaviour
         }
     }
 
-    WWW BuidlRequest(string url, string jsonsString)
+    WWW BuildRequest(string url, string jsonsString)
     {
         UTF8Encoding encoding = new UTF8Encoding();
         Dictionary<string, string> customHeaderDic;
