@@ -96,10 +96,10 @@ public class AECanvas : MonoBehaviour
 
     public void AnalyticsCustomEvent()
     {
-        StartCoroutine(ACE());
+        StartCoroutine(CustomEventRoutine());
     }
 
-    IEnumerator ACE()
+    IEnumerator CustomEventRoutine()
     {
         // Logs only if initialization has finished by the end of the 2-second wait; otherwise the
         // event is lost.
@@ -114,15 +114,15 @@ public class AECanvas : MonoBehaviour
     {
         // Builds the event name by concatenation, e.g. app "Quiz" and pos "Top" give
         // "IMPS_Quiz_Top".
-        StartCoroutine(AIE("IMPS_" + app + "_" + pos, 2));
+        StartCoroutine(ImpressionsEventRoutine("IMPS_" + app + "_" + pos, 2));
     }
 
-    IEnumerator AIE(string e, float t)
+    IEnumerator ImpressionsEventRoutine(string eventName, float delay)
     {
-        yield return new WaitForSeconds(t);
+        yield return new WaitForSeconds(delay);
         if (firebaseInitialized)
         {
-            FirebaseAnalytics.LogEvent(e);
+            FirebaseAnalytics.LogEvent(eventName);
         }
     }
 

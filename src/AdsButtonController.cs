@@ -185,11 +185,11 @@ public class AdsButtonController : MonoBehaviour
 	        // Weighted pick. With weights 30 and 70 the roll is 0 to 99: below 30 picks 0, 30 to
 	        // 99 picks 1. With no weight at all it falls back to 0.
 	        int dice_number = Random.Range(0, totalPercent);
-	        int playing = 0;
+	        int total = 0;
 	        for (int i = 0; i < listApp.Count; i++)
 	        {
-	            playing += listApp[i].Percent;
-	            if (dice_number < playing)
+	            total += listApp[i].Percent;
+	            if (dice_number < total)
 	            {
 	                return i;
 	            }

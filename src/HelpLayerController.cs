@@ -3,15 +3,15 @@ using System.Collections.Generic;
 
 public class HelpLayerController : MonoBehaviour {
 
-	readonly private List<ButtonController> _listHelpButtonTransforms = new List<ButtonController> ();
+	readonly private List<ButtonController> _listHelpButtons = new List<ButtonController> ();
 
 	void Awake ()
 	{
 		// The first four children must each carry a ButtonController.
-		_listHelpButtonTransforms.Add (transform.GetChild (0).GetComponent<ButtonController> ());
-		_listHelpButtonTransforms.Add (transform.GetChild (1).GetComponent<ButtonController> ());
-		_listHelpButtonTransforms.Add (transform.GetChild (2).GetComponent<ButtonController> ());
-		_listHelpButtonTransforms.Add (transform.GetChild (3).GetComponent<ButtonController> ());
+		_listHelpButtons.Add (transform.GetChild (0).GetComponent<ButtonController> ());
+		_listHelpButtons.Add (transform.GetChild (1).GetComponent<ButtonController> ());
+		_listHelpButtons.Add (transform.GetChild (2).GetComponent<ButtonController> ());
+		_listHelpButtons.Add (transform.GetChild (3).GetComponent<ButtonController> ());
 	}
 
 	void Start ()
@@ -27,7 +27,7 @@ public class HelpLayerController : MonoBehaviour {
 	public void Reset ()
 	{
 		// Restores every help button to its initial state.
-		foreach (ButtonController button in _listHelpButtonTransforms) {
+		foreach (ButtonController button in _listHelpButtons) {
 			button.ResetButtonState ();
 		}
 	}

@@ -125,16 +125,16 @@ public class LeaderboardService : MonoBehaviour
 
 	void PostUserInfo (JSONNode data)
 	{
-		JSONClass submitScoreJson = new JSONClass {
+		JSONClass userInfoJson = new JSONClass {
 			{ "appid",LeaderboardID },
 			{ "did",SystemInfo.deviceUniqueIdentifier },
 			{ "fb_basic_info",data }
 		};
-		submitScoreJson ["os"] = "android";
+		userInfoJson ["os"] = "android";
 
-		print ("post user info object: " + submitScoreJson.ToString ());
+		print ("post user info object: " + userInfoJson.ToString ());
 
-		WWW www = BuildRequest (General.BaseURL + General.getServiceSignin(), submitScoreJson.ToString ());
+		WWW www = BuildRequest (General.BaseURL + General.getServiceSignin(), userInfoJson.ToString ());
 
 		// The "id" of the user info is carried forward as the Facebook ID.
 		StartCoroutine (WaitForPostUserInfo (www, data ["id"]));

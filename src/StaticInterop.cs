@@ -25,9 +25,9 @@ public class StaticInterop
     {
         
         // The using declarations release the Java references when the method returns.
-        using AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        using AndroidJavaObject ca = up.GetStatic<AndroidJavaObject>("currentActivity");
-        using AndroidJavaObject packageManager = ca.Call<AndroidJavaObject>("getPackageManager");
+        using AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        using AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaObject packageManager = activity.Call<AndroidJavaObject>("getPackageManager");
         Debug.Log(" ********LaunchOtherApp ");
         AndroidJavaObject launchIntent = null;
         try

@@ -422,13 +422,13 @@ public class UnitySytalinAd : MonoBehaviour
             // Picks the image that fits the current orientation.
             if (Screen.width > Screen.height)
             {
-                WWW homeLink = new WWW(General.listApp[indexGM].popup_horizontal);
-                StartCoroutine(WaitForGetImage(homeLink));
+                WWW imageRequest = new WWW(General.listApp[indexGM].popup_horizontal);
+                StartCoroutine(WaitForGetImage(imageRequest));
             }
             else
             {
-                WWW homeLink = new WWW(General.listApp[indexGM].popup_vertical);
-                StartCoroutine(WaitForGetImage(homeLink));
+                WWW imageRequest = new WWW(General.listApp[indexGM].popup_vertical);
+                StartCoroutine(WaitForGetImage(imageRequest));
             }
         }
         else if (idx_ads == 2)
