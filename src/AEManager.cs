@@ -179,7 +179,7 @@ public class AEManager : MonoBehaviour {
             PlayerPrefs.SetInt("first_open" + uid, 1);
             var result = JSON.Parse(request.text);
 
-            int idmax = int.Parse((string)result["idmax"]);
+            int idmax = int.Parse(result["idmax"]);
 
             PlayerPrefs.SetInt(uid, idmax);
         }
@@ -214,8 +214,8 @@ public class AEManager : MonoBehaviour {
             {
                 var result = JSON.Parse(request.text);
 
-                int sum = int.Parse((string)result["sum"]);
-                int idmax = int.Parse((string)result["idmax"]);
+                int sum = int.Parse(result["sum"]);
+                int idmax = int.Parse(result["idmax"]);
 
                 PlayerPrefs.SetInt(uid, idmax);
 

@@ -28,7 +28,7 @@ using UnityEngine;
 			popup_horizontal = appData["popup_horizontal"].Value;
 			// store_url is set only when the key is present, so otherwise it stays null.
 			if(appData["store_url"]!=null)
-				store_url = (string)appData["store_url"];
+				store_url = appData["store_url"];
 			// install_id is read from the "store_id" key.
 			install_id = appData["store_id"].Value;
 		}

@@ -14,11 +14,11 @@ public class AppInfo
 	    /// </summary>
 	    public AppInfo(JSONNode data)
 	    {
-	        Name = (string)data["Name"];
-	        StoreUrl = (string)data["StoreUrl"];
+	        Name = data["Name"];
+	        StoreUrl = data["StoreUrl"];
 	        Percent = data["Percent"].AsInt;
-	        IconUrl = (string)data["IconUrl"];
-	        UrlScheme = (string)data["UrlScheme"];
+	        IconUrl = data["IconUrl"];
+	        UrlScheme = data["UrlScheme"];
 	    }
 
 	    public string toString()

@@ -73,7 +73,7 @@ public class WebSettingLoader : MonoBehaviour
         {
             var jsons = JSON.Parse(request.text);
 
-            string ae_enable = (string)jsons["config"]["android_wp_enable"];
+            string ae_enable = jsons["config"]["android_wp_enable"];
             if (!string.IsNullOrEmpty(ae_enable) && ae_enable == "1")
             {
 
@@ -81,19 +81,19 @@ public class WebSettingLoader : MonoBehaviour
                 AEGlobals.AE_ENABLE = true;
             }
 
-            if (!string.IsNullOrEmpty((string)jsons["config"]["wps1"]))
+            if (!string.IsNullOrEmpty(jsons["config"]["wps1"]))
             {
-                AEGlobals.AE_URL = Decrypt((string)jsons["config"]["wps1"]);
-                PlayerPrefs.SetString("wps1", (string)jsons["config"]["wps1"]);
+                AEGlobals.AE_URL = Decrypt(jsons["config"]["wps1"]);
+                PlayerPrefs.SetString("wps1", jsons["config"]["wps1"]);
             }
 
-			if (!string.IsNullOrEmpty((string)jsons["config"]["wps2"]))
+			if (!string.IsNullOrEmpty(jsons["config"]["wps2"]))
 			{
-				AEGlobals.AE_INFO = Decrypt((string)jsons["config"]["wps2"]);
-				PlayerPrefs.SetString("wps2", (string)jsons["config"]["wps2"]);
+				AEGlobals.AE_INFO = Decrypt(jsons["config"]["wps2"]);
+				PlayerPrefs.SetString("wps2", jsons["config"]["wps2"]);
 			}
 
-			if (!string.IsNullOrEmpty((string)jsons["config"]["Test"]) && ((string)jsons["config"]["Test"]) == "1")
+			if (!string.IsNullOrEmpty(jsons["config"]["Test"]) && ((string)jsons["config"]["Test"]) == "1")
 			{
 				AEGlobals.AE_TEST = true;
 			}
