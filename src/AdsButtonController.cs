@@ -85,9 +85,8 @@ public class AdsButtonController : MonoBehaviour
 	        paramsJsonClass.Add("appid", _appID);
 	        // The request carries the app id, the device id and the OS.
 	        paramsJsonClass.Add("did", SystemInfo.deviceUniqueIdentifier);
-	        JSONClass jsonObject = paramsJsonClass;
-	        jsonObject["os"] = "android";
-	        WWW request = BuildRequest(General.BaseURL + General.getServiceConfig(), jsonObject.ToString());
+	        paramsJsonClass["os"] = "android";
+	        WWW request = BuildRequest(General.BaseURL + General.getServiceConfig(), paramsJsonClass.ToString());
 	        StartCoroutine(WaitForGetConfig(request));
 	    }
 
@@ -128,9 +127,9 @@ public class AdsButtonController : MonoBehaviour
 	            incentiveStr += "}";
 	            PlayerPrefs.SetString("IncentiveAds",incentiveStr);
 				// The policy URL is replaced only when the server sends a non-empty one.
-				if(!string.IsNullOrEmpty((string)response["config"]["policyUrl"]))
+				if(!string.IsNullOrEmpty(response["config"]["policyUrl"]))
 				{
-					policyUrl = (string)response["config"]["policyUrl"];
+					policyUrl = response["config"]["policyUrl"];
 				}
 
 	        }
@@ -176,8 +175,7 @@ public class AdsButtonController : MonoBehaviour
 	            {"Content-Type", "application/json"},
 	        };
 	        // Supplying a body makes WWW send a POST, here UTF-8 JSON.
-	        WWW request = new WWW(url, encoding.GetBytes(jsonsString), headers);
-	        return request;
+	        return new WWW(url, encoding.GetBytes(jsonsString), headers);
 	    }
 
 	    int GetAppIndex()

@@ -38,10 +38,9 @@ public class DataService {
 
 		}
 
-		var dbPath = completePath;
 		// Opened read-write without a create flag, so the copied file must exist.
-		this._connection = new SQLite4Unity3d.SQLiteConnection (dbPath, SQLite4Unity3d.SQLiteOpenFlags.ReadWrite, false);
-		Debug.Log ("Final PATH: " + dbPath);
+		this._connection = new SQLite4Unity3d.SQLiteConnection (completePath, SQLite4Unity3d.SQLiteOpenFlags.ReadWrite, false);
+		Debug.Log ("Final PATH: " + completePath);
 	}
 
 	public static DataService Instance {

@@ -72,8 +72,7 @@ public static class FileUtility
 		{
 			using (StreamWriter streamWriter = File.CreateText(path))
 			{
-				string[] array = lines;
-				foreach (string value in array)
+				foreach (string value in lines)
 				{
 					streamWriter.WriteLine(value);
 				}

@@ -264,7 +264,7 @@ public class General : MonoBehaviour
 			var delta = Time.realtimeSinceStartup - Timer;
 			if (delta > 0)
 			{
-				LocalSettings(); ;
+				LocalSettings();
 				GetConfigServer();
 				GetMoreGames();
 				Timer += (30 * 60);
@@ -604,8 +604,7 @@ public class General : MonoBehaviour
 			totalPercent = 0;
 			for (int i = 0; i < dict.Count; i++)
 			{
-				string storeId = string.Empty;
-				storeId = dict[i]["store_id"];
+				string storeId = dict[i]["store_id"];
 				if (!string.IsNullOrEmpty(storeId))
 				{
 					if (!StaticInterop.CheckInstalled(storeId))

@@ -16,7 +16,6 @@ public class ScoreController : MonoBehaviour
 	private void Awake()
 	{
 		_content = gameObject.GetComponentInChildren<TextMesh>();
-		var back = settingBtn.transform.position.x - backBtn.transform.position.x;
 	}
 
 	public void SetScore(int questionNumber)

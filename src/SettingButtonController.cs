@@ -4,11 +4,6 @@ public class SettingButtonController : MonoBehaviour
 {
 	public GameObject SettingLayer;
 
-	private void Awake()
-	{
-		var rightBound = Camera.main.aspect*Camera.main.orthographicSize*-0.75f;
-	}
-
 	private void OnMouseUpAsButton()
 	{
 		// Only one overlay at a time, so taps are ignored while a layer is shown.

@@ -441,13 +441,11 @@ public class UnitySytalinAd : MonoBehaviour
     WWW BuildRequest(string url, string jsonsString)
     {
         UTF8Encoding encoding = new UTF8Encoding();
-        Dictionary<string, string> customHeaderDic;
 
-        Dictionary<string, string> dic = new Dictionary<string, string>();
-        dic.Add("Content-Type", "application/json");
-        customHeaderDic = dic;
+        Dictionary<string, string> headers = new Dictionary<string, string>();
+        headers.Add("Content-Type", "application/json");
 
-        return new WWW(url, encoding.GetBytes(jsonsString), customHeaderDic);
+        return new WWW(url, encoding.GetBytes(jsonsString), headers);
     }
 
     IEnumerator WaitForGetImage(WWW www)
