@@ -19,7 +19,7 @@ public class LeaderboardTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J15_ConnectSignsInPostsTheScoreAndRanksTheUser()
+	public void ConnectSignsInPostsTheScoreAndRanksTheUser()
 	{
 		using var game = new Game(null, server.Setting, "QUIZ_FACEBOOK_USER={\"id\":\"fb-j15\",\"name\":\"Người Chơi\"}");
 		game.Send("wait 1");
@@ -49,7 +49,7 @@ public class LeaderboardTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J15_CancelShowsTheRankingWithoutAUser()
+	public void CancelShowsTheRankingWithoutAUser()
 	{
 		using var game = new Game(null, server.Setting);
 		Open(game);
@@ -61,7 +61,7 @@ public class LeaderboardTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J15_FailedSignInShowsTheRankingWithoutAUser()
+	public void FailedSignInShowsTheRankingWithoutAUser()
 	{
 		using var game = new Game(null, server.Setting);
 		Open(game);
@@ -72,7 +72,7 @@ public class LeaderboardTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J15_ServerDownListsNothingAndHidesTheIndicator()
+	public void ServerDownListsNothingAndHidesTheIndicator()
 	{
 		using var game = new Game(null, "QUIZ_BASE_URL=http://127.0.0.1:9", "QUIZ_FACEBOOK_USER={\"id\":\"fb-down\",\"name\":\"Lan\"}");
 		Open(game);
@@ -84,7 +84,7 @@ public class LeaderboardTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J25_OfflineNoticeGoesBackToTheMenu()
+	public void OfflineNoticeGoesBackToTheMenu()
 	{
 		using var game = new Game(null, "QUIZ_OFFLINE=1");
 		var screen = Open(game);

@@ -7,7 +7,7 @@ public class MenuTests : IClassFixture<Server>
 	public MenuTests(Server server) { this.server = server; }
 
 	[Fact]
-	public void J1_StartReadsSettingsAsksServerAndLoadsLevelOne()
+	public void StartReadsSettingsAsksServerAndLoadsLevelOne()
 	{
 		using var game = new Game(null, server.Setting);
 		var printed = game.Send("wait 1");
@@ -20,7 +20,7 @@ public class MenuTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J2_SoundButtonTogglesSettingAndMusic()
+	public void SoundButtonTogglesSettingAndMusic()
 	{
 		using var game = new Game();
 		game.Send("tap SoundButton");
@@ -32,7 +32,7 @@ public class MenuTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J3_StartButtonFadesIntoPlayWithQuestionOne()
+	public void StartButtonFadesIntoPlayWithQuestionOne()
 	{
 		using var game = new Game();
 		var printed = game.StartGame();
@@ -46,7 +46,7 @@ public class MenuTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J16_GuideShowsAndItsConfirmHidesIt()
+	public void GuideShowsAndItsConfirmHidesIt()
 	{
 		using var game = new Game();
 		Assert.Contains("GuideText: Trả lời đúng 15 câu hỏi", game.Send("tap GuideButton"));
@@ -54,7 +54,7 @@ public class MenuTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J17_BackKeyAsksBeforeQuitting()
+	public void BackKeyAsksBeforeQuitting()
 	{
 		using var game = new Game();
 		Assert.Contains("[popup] Thông báo: Bạn có chắc chắn muốn thoát trò chơi? [Ok] [Cancel]", game.Send("key escape"));
@@ -64,7 +64,7 @@ public class MenuTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J18_RotationFallsBackToTheHousePopup()
+	public void RotationFallsBackToTheHousePopup()
 	{
 		using var game = new Game(null, server.Setting);
 		game.Send("wait 1");
@@ -86,7 +86,7 @@ public class MenuTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J19_BannerCloseLoadsTheNextImage()
+	public void BannerCloseLoadsTheNextImage()
 	{
 		using var game = new Game(null, server.Setting);
 		game.Send("wait 1");
@@ -97,7 +97,7 @@ public class MenuTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J20_MoreGamesListsTheAppsNotInstalled()
+	public void MoreGamesListsTheAppsNotInstalled()
 	{
 		using var game = new Game(null, server.Setting, "QUIZ_INSTALLED=com.example.quiz.math");
 		game.Send("wait 1");
@@ -112,7 +112,7 @@ public class MenuTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J21_CrossPromotionPicksOpensAndKeepsItsCache()
+	public void CrossPromotionPicksOpensAndKeepsItsCache()
 	{
 		var names = new Dictionary<string, string> { ["Đố vui thủ đô"] = "capital", ["Toán nhanh"] = "math", ["Nối chữ"] = "words" };
 		string dir;
@@ -136,7 +136,7 @@ public class MenuTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J22_ConfigIsSavedAndANewerVersionOffersTheUpdate()
+	public void ConfigIsSavedAndANewerVersionOffersTheUpdate()
 	{
 		using (var game = new Game())
 			Assert.Contains("no such object on the screen: MoreGames", game.Send("tap MoreGames"));
@@ -153,7 +153,7 @@ public class MenuTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J23_CoinButtonSnapsToAnEdgeOpensTheOfferWallAndCreditsTheXu()
+	public void CoinButtonSnapsToAnEdgeOpensTheOfferWallAndCreditsTheXu()
 	{
 		using var game = new Game(null, server.Setting);
 		game.Send("wait 1");
@@ -177,7 +177,7 @@ public class MenuTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J23_CheckWithTheServerDownShowsTheErrorPopup()
+	public void CheckWithTheServerDownShowsTheErrorPopup()
 	{
 		var own = new Server();
 		using var game = new Game(null, own.Setting);
@@ -189,7 +189,7 @@ public class MenuTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J24_NameFieldShowsTheTypedText()
+	public void NameFieldShowsTheTypedText()
 	{
 		using var game = new Game();
 		Assert.Contains("NameField/Content: Lan Anh", game.Send("type Lan Anh"));

@@ -12,7 +12,7 @@ public class PlayTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J4_RightAnswerAfterConfirmMovesThePrizeOn()
+	public void RightAnswerAfterConfirmMovesThePrizeOn()
 	{
 		using var game = new Game();
 		game.StartGame();
@@ -26,7 +26,7 @@ public class PlayTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J4_CancelledAnswerLeavesTheQuestionOpen()
+	public void CancelledAnswerLeavesTheQuestionOpen()
 	{
 		using var game = new Game();
 		game.StartGame();
@@ -37,7 +37,7 @@ public class PlayTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J4_WrongAnswerShowsTheRightOneAndEndsTheGame()
+	public void WrongAnswerShowsTheRightOneAndEndsTheGame()
 	{
 		using var game = new Game();
 		game.StartGame();
@@ -49,7 +49,7 @@ public class PlayTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J5_TimeUpEndsTheGameAsAWrongAnswer()
+	public void TimeUpEndsTheGameAsAWrongAnswer()
 	{
 		using var game = new Game();
 		game.StartGame();
@@ -60,7 +60,7 @@ public class PlayTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J6_FifteenRightAnswersWin()
+	public void FifteenRightAnswersWin()
 	{
 		using var game = new Game();
 		game.StartGame();
@@ -84,7 +84,7 @@ public class PlayTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J7_FiftyFiftyRemovesTwoWrongAnswersNeverTheRightOne()
+	public void FiftyFiftyRemovesTwoWrongAnswersNeverTheRightOne()
 	{
 		using var game = new Game();
 		game.StartGame();
@@ -103,7 +103,7 @@ public class PlayTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J8_AudiencePollSharesAHundredAmongTheShownAnswers()
+	public void AudiencePollSharesAHundredAmongTheShownAnswers()
 	{
 		using var game = new Game();
 		game.StartGame();
@@ -116,7 +116,7 @@ public class PlayTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J9_PhoneAFriendAnswersThroughTheTappedPerson()
+	public void PhoneAFriendAnswersThroughTheTappedPerson()
 	{
 		using var game = new Game();
 		game.StartGame();
@@ -139,7 +139,7 @@ public class PlayTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J10_ChangeQuestionKeepsTheLevel()
+	public void ChangeQuestionKeepsTheLevel()
 	{
 		using var game = new Game();
 		game.StartGame();
@@ -153,7 +153,7 @@ public class PlayTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J11_UsedLifelineIsBoughtForAThousandXu()
+	public void UsedLifelineIsBoughtForAThousandXu()
 	{
 		foreach (var (xu, left) in new[] { (500, "500 xu"), (1500, "500 xu") })
 		{
@@ -182,7 +182,7 @@ public class PlayTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J12_SettingsToggleSoundAndConfirmAndStopTheClock()
+	public void SettingsToggleSoundAndConfirmAndStopTheClock()
 	{
 		using var game = new Game();
 		game.StartGame();
@@ -197,7 +197,7 @@ public class PlayTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J12_ExitGoesToTheMenuAndClosesTheBanner()
+	public void ExitGoesToTheMenuAndClosesTheBanner()
 	{
 		using var game = new Game(null, server.Setting);
 		game.Send("wait 1");
@@ -209,7 +209,7 @@ public class PlayTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J13_QuitPromptCancelsOrEndsWithTheMoneyWon()
+	public void QuitPromptCancelsOrEndsWithTheMoneyWon()
 	{
 		using var game = new Game();
 		game.StartGame();
@@ -222,7 +222,7 @@ public class PlayTests : IClassFixture<Server>
 	}
 
 	[Fact]
-	public void J14_EndSavesScoreTracksAndReplayStartsAgain()
+	public void EndSavesScoreTracksAndReplayStartsAgain()
 	{
 		using var game = new Game();
 		game.StartGame();
